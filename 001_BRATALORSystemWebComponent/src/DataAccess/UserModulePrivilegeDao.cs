@@ -1,0 +1,84 @@
+using System.Collections;
+
+using NHibernate;
+using BRATALOR.Utility;
+using BRATALOR.SystemWebComponent.Model;
+
+namespace BRATALOR.SystemWebComponent.DataAccess
+{
+    public class UserModulePrivilegeDao : HibDaoBase
+    {
+
+
+        public UserModulePrivilegeDao(ISessionFactory mSessionFactory, string mTableName)
+            : base( mSessionFactory)
+        {
+            tableName = mTableName;
+        }
+
+        public UserModulePrivilegeDao(ISessionFactory mSessionFactory)
+            : base(mSessionFactory)
+        {
+            tableName = "SYS_ModulePrivilege";
+        }
+
+                
+        public IList GetUserModulePrivilegeList(string mWhere)
+        {
+            GetSession();
+            try
+            {
+                IList li = session.CreateQuery(string.Format("from {0} {1}",tableName, mWhere)).List();
+                return li;
+            }
+            finally
+            {
+                CloseSession();
+            }
+
+
+        }
+
+
+
+        public SYS_ModulePrivilege GetUserModelPrivilegeById(int id)
+        {
+            IList li = GetUserModulePrivilegeList(" where PrivilegeId=" + id);
+            SYS_ModulePrivilege model = li[0] as SYS_ModulePrivilege;
+            return model;
+        }
+
+        public void InsertUserModulePrivilege( SYS_ModulePrivilege model)
+        {
+            GetSession();
+            try
+            {
+
+                session.Save(model);
+                session.Flush();
+            }
+            finally
+            {
+                CloseSession();
+            }
+        }
+
+        public void UpdateUserModulePrivilege(SYS_ModulePrivilege model)
+        {
+            GetSession();
+            try
+            {
+                session.SaveOrUpdate(model);
+                
+                session.Flush();
+            }
+            finally
+            {
+                CloseSession();
+            }
+        }
+
+
+     
+    }
+}

@@ -1,0 +1,9 @@
+namespace BRATALOR.Utility
+{
+    public enum ThumbnailMode
+    {
+        FixedHeightWidth,
+        WidthBased,
+        HeightBased
+    }
+}
