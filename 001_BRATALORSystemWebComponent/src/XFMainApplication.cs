@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using NHibernate;
 using NHibernate.Cfg;
+using Configuration = NHibernate.Cfg.Configuration;
 using BRATALOR.SystemBase;
 using BRATALOR.SystemBase.Model;
 
@@ -82,7 +83,7 @@ namespace BRATALOR.SystemWebComponent
             //System Config Data Loading OK
             HibCfg = new Configuration();
             LoadHbmMapping(HibCfg);
-            HibCfg.SetProperty("hibernate.connection.connection_string", connectionString);
+            HibCfg.SetProperty("connection.connection_string", connectionString);
             HibSessions = HibCfg.BuildSessionFactory();
         }
 

@@ -74,6 +74,8 @@ namespace BRATALOR.Utility
 				{
 					logFile.WriteLine(mMessageLogStr);
 				}
+				if (IsConsoleLog)
+					Console.WriteLine(mMessageLogStr);
 			}
 		}
 	}

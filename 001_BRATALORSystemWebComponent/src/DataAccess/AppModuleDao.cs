@@ -48,7 +48,7 @@ namespace BRATALOR.SystemWebComponent.DataAccess
                     mdl.ModuleName = row["ModuleName"].ToString();
                     mdl.StartPageUrl = row["StartPageUrl"].ToString();
                     mdl.LogoFileName = row["LogoFileName"].ToString();
-                    mdl.UserPrivilegeList = row["PrivilegeList"].ToString();
+                    mdl.PrivilegeList = row["PrivilegeList"].ToString();
                     mdl.UserPrivilegeList = "N/A";
 
                     //add
@@ -166,7 +166,7 @@ namespace BRATALOR.SystemWebComponent.DataAccess
                     mdl.ModuleName = row["ModuleName"].ToString();
                     mdl.StartPageUrl = row["StartPageUrl"].ToString();
                     mdl.LogoFileName = row["LogoFileName"].ToString();
-                    mdl.UserPrivilegeList = row["PrivilegeList"].ToString();
+                    mdl.PrivilegeList = row["PrivilegeList"].ToString();
                     mdl.UserPrivilegeList = row["UserPrivilegeList"].ToString();
 
                     //add

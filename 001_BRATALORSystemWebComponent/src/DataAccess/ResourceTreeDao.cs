@@ -44,6 +44,8 @@ namespace BRATALOR.SystemWebComponent.DataAccess
         }
         public void AppendChildResourceTreeNode(SYS_ResourceTree model, int mParentNodeID)
         {
+            model.ParentID = mParentNodeID;
+            SaveResourceTreeNode(model);
         }
 
         public IList GetResourceTreeNodes(string mWhere)

@@ -24,6 +24,8 @@ namespace BRATALOR.SystemWebComponent.DataAccess.Business
 					toRemoveNodes.Add(child);
 				}
 			}
+			foreach (TreeNode child in toRemoveNodes)
+				root.ChildNodes.Remove(child);
 		}
 
 	}
