@@ -105,26 +105,22 @@ def column_kind(values):
         return "int"
     if values and all(isinstance(v, int) for v in values):
         return "bigint"
-    if values and all(isinstance(v, (int, float)) for v in values):
-        return "float"
     if values and all(isinstance(v, datetime.datetime) for v in values):
         return "datetime"
-    return "max" if any(len(str(v)) > 4000 for v in values) else "nvarchar"
+    return "max" if any(len(str(v).encode("utf-16-le")) > 8000 for v in values) else "nvarchar"
 
 
-TYPE_INFO = {"int": b"\x26\x04", "bigint": b"\x26\x08", "float": b"\x6d\x08", "datetime": b"\x6f\x08",
+TYPE_INFO = {"int": b"\x26\x04", "bigint": b"\x26\x08", "datetime": b"\x6f\x08",
              "nvarchar": b"\xe7\x40\x1f" + COLLATION, "max": b"\xe7\xff\xff" + COLLATION}
 
 
 def encode_value(kind, value):
-    if kind in ("int", "bigint", "float", "datetime") and value is None:
+    if kind in ("int", "bigint", "datetime") and value is None:
         return b"\x00"
     if kind == "int":
         return b"\x04" + struct.pack("<i", value)
     if kind == "bigint":
         return b"\x08" + struct.pack("<q", value)
-    if kind == "float":
-        return b"\x08" + struct.pack("<d", value)
     if kind == "datetime":
         delta = value - EPOCH
         ticks = round((delta.seconds + delta.microseconds / 1e6) * 300)
@@ -152,32 +148,19 @@ def read_value(data, pos):
     """One typed parameter value of an RPC: (value, next position)."""
     kind = data[pos]
     pos += 1
-    if kind in (0x26, 0x68, 0x6D, 0x6F):  # INTN, BITN, FLTN, DATETIMN
+    if kind in (0x26, 0x6F):  # INTN, DATETIMN
         size = data[pos + 1]
         raw = data[pos + 2:pos + 2 + size]
         pos += 2 + size
         if size == 0:
             return None, pos
-        if kind in (0x26, 0x68):
-            return int.from_bytes(raw, "little", signed=kind == 0x26), pos
-        if kind == 0x6D:
-            return struct.unpack("<d" if size == 8 else "<f", raw)[0], pos
-        if size == 4:
-            days, minutes = struct.unpack("<HH", raw)
-            return EPOCH + datetime.timedelta(days=days, minutes=minutes), pos
+        if kind == 0x26:
+            return int.from_bytes(raw, "little", signed=True), pos
         days, ticks = struct.unpack("<iI", raw)
         return EPOCH + datetime.timedelta(days=days, milliseconds=round(ticks * 10 / 3)), pos
-    if kind in (0x6A, 0x6C):  # DECIMALN, NUMERICN
-        scale, size = data[pos + 2], data[pos + 3]
-        raw = data[pos + 4:pos + 4 + size]
-        pos += 4 + size
-        if size == 0:
-            return None, pos
-        number = int.from_bytes(raw[1:], "little") * (1 if raw[0] else -1)
-        return (number / 10 ** scale if scale else number), pos
-    if kind in (0xE7, 0xA7, 0xA5):  # NVARCHAR, VARCHAR, VARBINARY
+    if kind == 0xE7:  # NVARCHAR
         maxlen = struct.unpack_from("<H", data, pos)[0]
-        pos += 2 if kind == 0xA5 else 7
+        pos += 7
         if maxlen == 0xFFFF:
             total = struct.unpack_from("<Q", data, pos)[0]
             pos += 8
@@ -198,9 +181,7 @@ def read_value(data, pos):
                 return None, pos
             raw = data[pos:pos + size]
             pos += size
-        if kind == 0xE7:
-            return raw.decode("utf-16-le"), pos
-        return (raw.decode("cp1252") if kind == 0xA7 else raw), pos
+        return raw.decode("utf-16-le"), pos
     raise ValueError("parameter type 0x%02X is not served" % kind)
 
 
