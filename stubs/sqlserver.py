@@ -294,11 +294,12 @@ class Connection(socketserver.BaseRequestHandler):
 
     def transaction_request(self, data):
         request = struct.unpack_from("<H", data, struct.unpack_from("<I", data, 0)[0])[0]
-        descriptor = bytes([8]) + struct.pack("<Q", self.transaction)
         if request == 5:
             self.db.execute("BEGIN")
             self.transaction += 1
-            out = envchange(8, bytes([8]) + struct.pack("<Q", self.transaction), b"\x00")
+        descriptor = bytes([8]) + struct.pack("<Q", self.transaction)
+        if request == 5:
+            out = envchange(8, descriptor, b"\x00")
         elif request in (7, 8):
             if self.db.in_transaction:
                 self.db.execute("COMMIT" if request == 7 else "ROLLBACK")

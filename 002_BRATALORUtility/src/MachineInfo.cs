@@ -41,8 +41,11 @@ namespace BRATALOR.Utility
 				if (mLine.Trim() == "" && mFields.Count > 0)
 					break;
 				int mPos = mLine.IndexOf(':');
-				if (mPos > 0 && !mFields.ContainsKey(mLine.Substring(0, mPos).Trim()))
-					mFields.Add(mLine.Substring(0, mPos).Trim(), mLine.Substring(mPos + 1).Trim());
+				if (mPos <= 0)
+					continue;
+				string mKeyName = mLine.Substring(0, mPos).Trim();
+				if (!mFields.ContainsKey(mKeyName))
+					mFields.Add(mKeyName, mLine.Substring(mPos + 1).Trim());
 			}
 
 			List<string> mValues = new List<string>();
