@@ -13,6 +13,8 @@ namespace BRATALOR.Tests
         {
             XFException e = Assert.Throws<XFException>(() => XFMainApplication.Instance);
             Assert.Equal("S01001", e.ErrorCode);
+            e = Assert.Throws<XFException>(() => XFMainApplication.Instance);
+            Assert.Equal("S01001", e.ErrorCode);
         }
 
         [Fact]

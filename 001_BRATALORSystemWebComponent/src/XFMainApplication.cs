@@ -58,8 +58,9 @@ namespace BRATALOR.SystemWebComponent
             {
                 if (instance == null)
                 {
-                    instance = new XFMainApplication();
-                    instance.Start();
+                    XFMainApplication app = new XFMainApplication();
+                    app.Start();
+                    instance = app;
                 }
                 return instance;
             }
