@@ -74,6 +74,7 @@ namespace BRATALOR.Tests
             using (SqlConnection conn = new SqlConnection(ConnString))
             {
                 EntityStructure entity = new EntityStructure("SYS_SystemSetting");
+                entity.SetPK("SystemSettingID");
                 DataAccessObj settings = new DataAccessObj(entity, "SYS_SystemSetting", conn, ConnString);
                 conn.Open();
 
@@ -86,6 +87,14 @@ namespace BRATALOR.Tests
                 trans.Rollback();
 
                 Assert.True(dropped > kept);
+
+                // the shared connection stays open for its owner
+                settings.UpdateData(Row("SystemSettingValue", "updated"), kept);
+                settings.DeleteData(dropped);
+                DataTable read = new DataTable();
+                settings.GetData(read, "select SystemSettingValue from SYS_SystemSetting where SystemSettingCode like 'U17T%'");
+                Assert.Equal("updated", ((DataRow)Assert.Single(read.Rows))[0]);
+                Assert.Equal(ConnectionState.Open, conn.State);
             }
             DataTable table = Select("SystemSettingCode like 'U17T%'");
             Assert.Equal("U17T-KEPT", ((DataRow)Assert.Single(table.Rows))["SystemSettingCode"]);

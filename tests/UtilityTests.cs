@@ -49,6 +49,7 @@ namespace BRATALOR.Tests
             Assert.Equal("a.aspx?x=1&y=<2>", back["EXT_PATH"]);
             Assert.Equal("PAGE", SystemUtility.GetValueFromExtDataXML(xml, "TYPE"));
             Assert.Equal("", SystemUtility.GetValueFromExtDataXML("", "TYPE"));
+            Assert.Equal("", SystemUtility.GetValueFromExtDataXML(xml, "ABSENT"));
             Assert.Empty(SystemUtility.GetFromExtDataXML(""));
         }
 
@@ -67,6 +68,7 @@ namespace BRATALOR.Tests
             DateTime today = DateTime.Today;
             Assert.StartsWith("" + today.Year + today.Month + today.Day + "_", name);
             Assert.EndsWith(".JPG", name);
+            Assert.NotEqual(name, SystemUtility.GenerateUniqueFileName("photo.JPG"));
         }
 
         static Bitmap Drawn()

@@ -49,7 +49,10 @@ namespace BRATALOR.Utility
 		{
 			if (IsFileLog)
 			{
+				if (logFile != null)
+					logFile.Close();
 				logFile = new StreamWriter(LogFilePath,true);
+				logFile.AutoFlush = true;
 			}
 			isLogging = true;
 		}
@@ -65,6 +68,7 @@ namespace BRATALOR.Utility
 		{
 			string mMessageLogStr = LogFormat.Replace("[#DATETIME#]",DateTime.Now.ToString());
 			mMessageLogStr = mMessageLogStr.Replace("[#TICK#]",DateTime.Now.Ticks.ToString());
+			mMessageLogStr = mMessageLogStr.Replace("[#METHOD#]",new System.Diagnostics.StackFrame(1).GetMethod().Name);
 			mMessageLogStr = mMessageLogStr.Replace("[#MESSAGE#]",mMessage);
 			mMessageLogStr = mMessageLogStr.Replace("[#LOGTYPE#]",mLogType.ToString());
 

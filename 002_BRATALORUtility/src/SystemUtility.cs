@@ -162,7 +162,8 @@ namespace BRATALOR.Utility
 				xmlDoc.XmlResolver = null;
 				xmlDoc.LoadXml(mExtData);
 				XmlNode mAttNode = xmlDoc.SelectSingleNode("//Attribute[@name='" + mKeyName + "']" );
-				mValue = mAttNode.InnerText;
+				if (mAttNode != null)
+					mValue = mAttNode.InnerText;
 			}
 			return mValue;
 		}
@@ -246,14 +247,14 @@ namespace BRATALOR.Utility
             string yearStr = DateTime.Today.Year.ToString();
             string monthStr = DateTime.Today.Month.ToString();
             string dateStr = DateTime.Today.Day.ToString();
-            string tickStr = Environment.TickCount.ToString();
+            string uniqueStr = Guid.NewGuid().ToString("N");
 
             StringBuilder strBuilder = new StringBuilder();
             strBuilder.Append(yearStr);
             strBuilder.Append(monthStr);
             strBuilder.Append(dateStr);
             strBuilder.Append("_");
-            strBuilder.Append(tickStr);
+            strBuilder.Append(uniqueStr);
             strBuilder.Append(fileExt);
             return strBuilder.ToString();
         }        

@@ -89,8 +89,10 @@ namespace BRATALOR.Utility
 
         public static Image GetThumbnail(string fileName, int width,int height, ThumbnailMode mode)
         {
-            Image sourceImage = Image.FromFile(fileName);
-            return GetThumbnail(sourceImage,width,height,mode);
+            using (Image sourceImage = Image.FromFile(fileName))
+            {
+                return GetThumbnail(sourceImage,width,height,mode);
+            }
         }
 
         /// <summary>
@@ -118,8 +120,10 @@ namespace BRATALOR.Utility
 
         public static void GetThumbnail(string sourceFileName, string destFileName,int width,int height, ThumbnailMode mode, ImageFormat saveFormat)
         {
-            Image sourceImage = Image.FromFile(sourceFileName);
-            GetThumbnail(sourceImage,destFileName,width,height,mode,saveFormat);
+            using (Image sourceImage = Image.FromFile(sourceFileName))
+            {
+                GetThumbnail(sourceImage,destFileName,width,height,mode,saveFormat);
+            }
         }
 
         public static Image GetThumbnail(Image sourceImage, int offsetX,int offsetY ,int width,int height)
@@ -152,8 +156,10 @@ namespace BRATALOR.Utility
 
         public static Image GetThumbnail(string sourceFileName, int offsetX,int offsetY ,int width,int height)
         {
-            Image sourceImage = Image.FromFile(sourceFileName);
-            return GetThumbnail(sourceImage,offsetX,offsetY,width,height);
+            using (Image sourceImage = Image.FromFile(sourceFileName))
+            {
+                return GetThumbnail(sourceImage,offsetX,offsetY,width,height);
+            }
         }
 
         /// <summary>
@@ -179,8 +185,10 @@ namespace BRATALOR.Utility
 
         public static void GetThumbnail(string sourceFileName, string destFileName,int offsetX,int offsetY, int width,int height, ImageFormat saveFormat)
         {
-            Image sourceImage = Image.FromFile(sourceFileName);
-            GetThumbnail(sourceImage,destFileName,offsetX,offsetY,width,height,saveFormat);
+            using (Image sourceImage = Image.FromFile(sourceFileName))
+            {
+                GetThumbnail(sourceImage,destFileName,offsetX,offsetY,width,height,saveFormat);
+            }
         }
 
         public static void GetImageSize(string fileName, out int width, out int height)

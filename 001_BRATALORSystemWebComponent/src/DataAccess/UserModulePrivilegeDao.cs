@@ -44,7 +44,7 @@ namespace BRATALOR.SystemWebComponent.DataAccess
         public SYS_ModulePrivilege GetUserModelPrivilegeById(int id)
         {
             IList li = GetUserModulePrivilegeList(" where PrivilegeId=" + id);
-            SYS_ModulePrivilege model = li[0] as SYS_ModulePrivilege;
+            SYS_ModulePrivilege model = li.Count > 0 ? li[0] as SYS_ModulePrivilege : null;
             return model;
         }
 

@@ -235,7 +235,9 @@ namespace BRATALOR.Utility.DataAccessUtil
             SqlCommand MyExeCommand = new SqlCommand(ExeSQL, this.conn);
             MyExeCommand.Parameters.AddRange(parameters.ToArray());
 
-            conn.Open();
+            bool blnShouldClose = conn.State == ConnectionState.Closed;
+            if (blnShouldClose)
+                conn.Open();
 
             try
             {
@@ -247,7 +249,8 @@ namespace BRATALOR.Utility.DataAccessUtil
             }
             finally
             {
-                conn.Close();
+                if (blnShouldClose)
+                    conn.Close();
             }
         }
 
@@ -263,7 +266,9 @@ namespace BRATALOR.Utility.DataAccessUtil
 
             SqlCommand MyExeCommand = new SqlCommand(ExeSQL, conn);
 
-            conn.Open();
+            bool blnShouldClose = conn.State == ConnectionState.Closed;
+            if (blnShouldClose)
+                conn.Open();
 
             try
             {
@@ -275,7 +280,8 @@ namespace BRATALOR.Utility.DataAccessUtil
             }
             finally
             {
-                conn.Close();
+                if (blnShouldClose)
+                    conn.Close();
             }
         }
 
@@ -292,9 +298,11 @@ namespace BRATALOR.Utility.DataAccessUtil
 
             if (mWhere == "" || mWhere == null)
                 mWhere = "1=1";
+            bool blnShouldClose = conn.State == ConnectionState.Closed;
             try
             {
-                conn.Open();
+                if (blnShouldClose)
+                    conn.Open();
                 tempSQL = "select " + mFieldList + " from " + this.tableName + " where " + mWhere;
 
                 if (mOrder != "" && mOrder != null)
@@ -311,7 +319,8 @@ namespace BRATALOR.Utility.DataAccessUtil
             }
             finally
             {
-                conn.Close();
+                if (blnShouldClose)
+                    conn.Close();
             }
         }
 
@@ -322,9 +331,11 @@ namespace BRATALOR.Utility.DataAccessUtil
         /// <param name="mSQL"></param>
         public void GetData(DataTable mTable, string mSQL)
         {
+            bool blnShouldClose = conn.State == ConnectionState.Closed;
             try
             {
-                conn.Open();
+                if (blnShouldClose)
+                    conn.Open();
 
                 SqlDataAdapter tempDSCommand = new SqlDataAdapter(mSQL, conn);
 
@@ -336,7 +347,8 @@ namespace BRATALOR.Utility.DataAccessUtil
             }
             finally
             {
-                conn.Close();
+                if (blnShouldClose)
+                    conn.Close();
             }
         }
 
@@ -355,9 +367,11 @@ namespace BRATALOR.Utility.DataAccessUtil
             if (mWhere == "" || mWhere == null)
                 mWhere = "1=1";
 
+            bool blnShouldClose = conn.State == ConnectionState.Closed;
             try
             {
-                conn.Open();
+                if (blnShouldClose)
+                    conn.Open();
                 tempSQL = "select " + mFieldList + " from " + this.tableName + " where " + mWhere;
 
                 if (mOrder != "" && mOrder != null)
@@ -374,7 +388,8 @@ namespace BRATALOR.Utility.DataAccessUtil
             }
             finally
             {
-                conn.Close();
+                if (blnShouldClose)
+                    conn.Close();
             }
         }
 
@@ -390,9 +405,11 @@ namespace BRATALOR.Utility.DataAccessUtil
             if (mWhere == "" || mWhere == null)
                 mWhere = "1=1";
 
+            bool blnShouldClose = conn.State == ConnectionState.Closed;
             try
             {
-                conn.Open();
+                if (blnShouldClose)
+                    conn.Open();
                 tempSQL = "select * from " + this.tableName + " where " + mWhere;
 
                 SqlDataAdapter tempDSCommand = new SqlDataAdapter(tempSQL, conn);
@@ -406,7 +423,8 @@ namespace BRATALOR.Utility.DataAccessUtil
             }
             finally
             {
-                conn.Close();
+                if (blnShouldClose)
+                    conn.Close();
             }
         }
 

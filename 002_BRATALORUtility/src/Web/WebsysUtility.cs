@@ -263,6 +263,8 @@ namespace BRATALOR.Utility.Web
 			response.AddHeader("Content-Length",stream.Length.ToString());
 			stream.Position = 0;
 
+			try
+			{
 			while(true)
 				//设置循环的目的是为了使读取超出1024个字符的时候，对大于1024个字符的部分进行拷贝
 			{
@@ -282,7 +284,11 @@ namespace BRATALOR.Utility.Web
 					response.BinaryWrite(bBuffer1);
 				}
 			}
-			stream.Close();
+			}
+			finally
+			{
+				stream.Close();
+			}
 			response.End();
 		}
 		#endregion
