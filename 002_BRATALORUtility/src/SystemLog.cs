@@ -47,10 +47,9 @@ namespace BRATALOR.Utility
 
 		public void StartLog()
 		{
+			StopLog();
 			if (IsFileLog)
 			{
-				if (logFile != null)
-					logFile.Close();
 				logFile = new StreamWriter(LogFilePath,true);
 				logFile.AutoFlush = true;
 			}
