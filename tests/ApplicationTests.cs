@@ -5,7 +5,7 @@ using Xunit;
 
 namespace BRATALOR.Tests
 {
-    // Starting the application object and the licence (W1, W2)
+    // Starting the application object and the licence
     public class ApplicationTests
     {
         [Fact]

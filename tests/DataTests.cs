@@ -12,7 +12,7 @@ using Xunit;
 
 namespace BRATALOR.Tests
 {
-    // ADO.NET jobs on the stand-in SQL Server (U17, W3, W4)
+    // ADO.NET data access on the stand-in SQL Server
     public class DataTests
     {
         public static readonly string ConnString = ConfigurationManager.AppSettings["ConnectionString"];
@@ -44,11 +44,11 @@ namespace BRATALOR.Tests
         public void DataAccessObj_InsertUpdateDeleteAndRead()
         {
             DataAccessObj settings = Table("SYS_SystemSetting", "SystemSettingID");
-            settings.InsertData(Row("SystemSettingCode", "U17B", "SystemSettingValue", "b"));
-            settings.InsertData(Row("SystemSettingCode", "U17A", "SystemSettingValue", "it's a"));
+            settings.InsertData(Row("SystemSettingCode", "SETB", "SystemSettingValue", "b"));
+            settings.InsertData(Row("SystemSettingCode", "SETA", "SystemSettingValue", "it's a"));
 
-            DataTable table = Select("SystemSettingCode like 'U17%'");
-            Assert.Equal(new[] { "U17A", "U17B" }, table.Rows.Cast<DataRow>().Select(r => (string)r["SystemSettingCode"]));
+            DataTable table = Select("SystemSettingCode like 'SET%'");
+            Assert.Equal(new[] { "SETA", "SETB" }, table.Rows.Cast<DataRow>().Select(r => (string)r["SystemSettingCode"]));
             Assert.Equal("it's a", table.Rows[0]["SystemSettingValue"]);
             int id = (int)table.Rows[0]["SystemSettingID"];
 
@@ -57,15 +57,15 @@ namespace BRATALOR.Tests
 
             DataSet ds = new DataSet();
             ds.Tables.Add("SYS_SystemSetting");
-            settings.GetData(ds, "*", "SystemSettingCode", "SystemSettingCode like 'U17%'", 1);
+            settings.GetData(ds, "*", "SystemSettingCode", "SystemSettingCode like 'SET%'", 1);
             Assert.Single(ds.Tables[0].Rows);
-            settings.GetData(ds, "SystemSettingCode='U17B'");
+            settings.GetData(ds, "SystemSettingCode='SETB'");
             Assert.Equal("b", ds.Tables[0].Rows[0]["SystemSettingValue"]);
 
             settings.DeleteData(id);
             DataTable left = new DataTable();
-            settings.GetData(left, "select SystemSettingCode from SYS_SystemSetting where SystemSettingCode like 'U17%'");
-            Assert.Equal("U17B", ((DataRow)Assert.Single(left.Rows))[0]);
+            settings.GetData(left, "select SystemSettingCode from SYS_SystemSetting where SystemSettingCode like 'SET%'");
+            Assert.Equal("SETB", ((DataRow)Assert.Single(left.Rows))[0]);
         }
 
         [Fact]
@@ -79,11 +79,11 @@ namespace BRATALOR.Tests
                 conn.Open();
 
                 SqlTransaction trans = conn.BeginTransaction();
-                int kept = settings.InsertData(Row("SystemSettingCode", "U17T-KEPT"), trans);
+                int kept = settings.InsertData(Row("SystemSettingCode", "TX-KEPT"), trans);
                 trans.Commit();
 
                 trans = conn.BeginTransaction();
-                int dropped = settings.InsertData(Row("SystemSettingCode", "U17T-DROPPED"), trans);
+                int dropped = settings.InsertData(Row("SystemSettingCode", "TX-DROPPED"), trans);
                 trans.Rollback();
 
                 Assert.True(dropped > kept);
@@ -92,12 +92,12 @@ namespace BRATALOR.Tests
                 settings.UpdateData(Row("SystemSettingValue", "updated"), kept);
                 settings.DeleteData(dropped);
                 DataTable read = new DataTable();
-                settings.GetData(read, "select SystemSettingValue from SYS_SystemSetting where SystemSettingCode like 'U17T%'");
+                settings.GetData(read, "select SystemSettingValue from SYS_SystemSetting where SystemSettingCode like 'TX%'");
                 Assert.Equal("updated", ((DataRow)Assert.Single(read.Rows))[0]);
                 Assert.Equal(ConnectionState.Open, conn.State);
             }
-            DataTable table = Select("SystemSettingCode like 'U17T%'");
-            Assert.Equal("U17T-KEPT", ((DataRow)Assert.Single(table.Rows))["SystemSettingCode"]);
+            DataTable table = Select("SystemSettingCode like 'TX%'");
+            Assert.Equal("TX-KEPT", ((DataRow)Assert.Single(table.Rows))["SystemSettingCode"]);
         }
 
         [Fact]
@@ -127,27 +127,27 @@ namespace BRATALOR.Tests
         public void AppModuleDao_InsertUpdateAndLists()
         {
             AppModuleDao dao = new AppModuleDao(ConnString);
-            dao.InsertAppModule(NewModule("W3B", 902, "NORMAL"));
-            dao.InsertAppModule(NewModule("W3A", 901, "NORMAL"));
-            dao.InsertAppModule(NewModule("W3X", 900, "LOCKED"));
+            dao.InsertAppModule(NewModule("MODB", 902, "NORMAL"));
+            dao.InsertAppModule(NewModule("MODA", 901, "NORMAL"));
+            dao.InsertAppModule(NewModule("MODX", 900, "LOCKED"));
 
-            List<AppModuleMdl> all = dao.GetAllModuleList().Where(m => m.ModuleCode.StartsWith("W3")).ToList();
-            Assert.Equal(new[] { "W3A", "W3B" }, all.Select(m => m.ModuleCode));
+            List<AppModuleMdl> all = dao.GetAllModuleList().Where(m => m.ModuleCode.StartsWith("MOD")).ToList();
+            Assert.Equal(new[] { "MODA", "MODB" }, all.Select(m => m.ModuleCode));
             Assert.Equal("READ;WRITE", all[0].PrivilegeList);
-            Assert.Equal(3, dao.GetModuleListByName("dule W3").Rows.Count);
+            Assert.Equal(3, dao.GetModuleListByName("dule MOD").Rows.Count);
 
-            AppModuleMdl a = dao.GetModuleByCode("W3A");
+            AppModuleMdl a = dao.GetModuleByCode("MODA");
             Assert.Equal(901, a.SortId);
             Assert.Null(dao.GetModuleByCode("NO-SUCH"));
             a.ModuleName = "Renamed";
             dao.UpdateAppModule(a);
             Assert.Equal("Renamed", dao.GetModuleById(a.ModuleId).ModuleName);
 
-            Table("SYS_User_MAINAPP", "UserID").InsertData(Row("LoginName", "w3user"));
-            object userId = dao.GetData("select UserID from SYS_User_MAINAPP where LoginName='w3user'").Rows[0][0];
-            Table("SYS_ModulePrivilege", "PrivilegeId").InsertData(Row("UserId", userId.ToString(), "ModuleCode", "W3B", "PrivilegeData", "READ"));
-            AppModuleMdl mine = Assert.Single(dao.GetUserModuleList("w3user"));
-            Assert.Equal("W3B", mine.ModuleCode);
+            Table("SYS_User_MAINAPP", "UserID").InsertData(Row("LoginName", "moduser"));
+            object userId = dao.GetData("select UserID from SYS_User_MAINAPP where LoginName='moduser'").Rows[0][0];
+            Table("SYS_ModulePrivilege", "PrivilegeId").InsertData(Row("UserId", userId.ToString(), "ModuleCode", "MODB", "PrivilegeData", "READ"));
+            AppModuleMdl mine = Assert.Single(dao.GetUserModuleList("moduser"));
+            Assert.Equal("MODB", mine.ModuleCode);
             Assert.Equal("READ", mine.UserPrivilegeList);
             Assert.Equal("READ;WRITE", mine.PrivilegeList);
         }
@@ -156,13 +156,13 @@ namespace BRATALOR.Tests
         public void ResourceNodeTypeDao_ListKeyedByCode()
         {
             DataAccessObj types = Table("SYS_ResourceNodeType", "NodeTypeId");
-            types.InsertData(Row("SortId", "2", "NodeTypeCode", "W4-PAGE", "NodeTypeName", "Page", "NodeTypeUrl", "Page.aspx"));
-            types.InsertData(Row("SortId", "1", "NodeTypeCode", "W4-DIR", "NodeTypeName", "Folder", "NodeTypeUrl", "Dir.aspx"));
+            types.InsertData(Row("SortId", "2", "NodeTypeCode", "NT-PAGE", "NodeTypeName", "Page", "NodeTypeUrl", "Page.aspx"));
+            types.InsertData(Row("SortId", "1", "NodeTypeCode", "NT-DIR", "NodeTypeName", "Folder", "NodeTypeUrl", "Dir.aspx"));
 
             SortedList<string, ResourceNodeTypeMdl> list = new ResourceNodeTypeDao(ConnString).GetResourceNodeTypeList();
-            Assert.Equal("Page.aspx", list["W4-PAGE"].NodeTypeUrl);
-            Assert.Equal(1, list["W4-DIR"].SortId);
-            Assert.Equal("Folder", list["W4-DIR"].NodeTypeName);
+            Assert.Equal("Page.aspx", list["NT-PAGE"].NodeTypeUrl);
+            Assert.Equal(1, list["NT-DIR"].SortId);
+            Assert.Equal("Folder", list["NT-DIR"].NodeTypeName);
         }
     }
 }

@@ -13,7 +13,7 @@ using Configuration = NHibernate.Cfg.Configuration;
 
 namespace BRATALOR.Tests
 {
-    // What XFMainApplication.Start does behind the licence check, built once for the NHibernate jobs
+    // What XFMainApplication.Start does behind the licence check, built once for the NHibernate DAOs
     public class StartedApplication : XFMainApplication
     {
         static readonly Lazy<StartedApplication> started = new Lazy<StartedApplication>(() => new StartedApplication());
@@ -29,7 +29,7 @@ namespace BRATALOR.Tests
         }
     }
 
-    // NHibernate jobs on the stand-in SQL Server (W5 to W9)
+    // NHibernate DAOs on the stand-in SQL Server
     public class HibernateTests
     {
         static SYS_User NewUser(string login, string status, string type)
@@ -47,29 +47,29 @@ namespace BRATALOR.Tests
         public void UserDao_InsertUpdateAndFind()
         {
             UserDao dao = new UserDao(StartedApplication.Sessions);
-            SYS_User user = NewUser("w5-find", "NORMAL", "ADMIN");
+            SYS_User user = NewUser("user-find", "NORMAL", "ADMIN");
             dao.InsertUser(user);
             Assert.True(user.UserID > 0);
 
             user.FullName = "Changed";
             dao.UpdatetUser(user);
             Assert.Equal("Changed", dao.GetUser(user.UserID).FullName);
-            Assert.Equal("w5-find", ((SYS_User)dao.GetUserListByUserName("5-fi")[0]).LoginName);
-            Assert.Single(dao.GetUserList("where LoginName = 'w5-find'"));
+            Assert.Equal("user-find", ((SYS_User)dao.GetUserListByUserName("r-fi")[0]).LoginName);
+            Assert.Single(dao.GetUserList("where LoginName = 'user-find'"));
         }
 
         [Fact]
         public void UserDao_CheckUser()
         {
             UserDao dao = new UserDao(StartedApplication.Sessions);
-            dao.InsertUser(NewUser("w5-ok", "NORMAL", "ADMIN"));
-            dao.InsertUser(NewUser("w5-locked", "LOCKED", "ADMIN"));
+            dao.InsertUser(NewUser("user-ok", "NORMAL", "ADMIN"));
+            dao.InsertUser(NewUser("user-locked", "LOCKED", "ADMIN"));
 
-            Assert.Equal("User w5-ok", dao.CheckUser("w5-ok", "secret", "USER;;ADMIN").FullName);
-            Assert.Equal("S01005", Assert.Throws<XFException>(() => dao.CheckUser("w5-nobody", "secret", "ADMIN")).ErrorCode);
-            Assert.Equal("S01003", Assert.Throws<XFException>(() => dao.CheckUser("w5-ok", "wrong", "ADMIN")).ErrorCode);
-            Assert.Equal("S01004", Assert.Throws<XFException>(() => dao.CheckUser("w5-locked", "secret", "ADMIN")).ErrorCode);
-            Assert.Equal("S01005", Assert.Throws<XFException>(() => dao.CheckUser("w5-ok", "secret", "USER")).ErrorCode);
+            Assert.Equal("User user-ok", dao.CheckUser("user-ok", "secret", "USER;;ADMIN").FullName);
+            Assert.Equal("S01005", Assert.Throws<XFException>(() => dao.CheckUser("user-nobody", "secret", "ADMIN")).ErrorCode);
+            Assert.Equal("S01003", Assert.Throws<XFException>(() => dao.CheckUser("user-ok", "wrong", "ADMIN")).ErrorCode);
+            Assert.Equal("S01004", Assert.Throws<XFException>(() => dao.CheckUser("user-locked", "secret", "ADMIN")).ErrorCode);
+            Assert.Equal("S01005", Assert.Throws<XFException>(() => dao.CheckUser("user-ok", "secret", "USER")).ErrorCode);
         }
 
         static SYS_ResourceTree Node(string code, string type, int order)
@@ -88,32 +88,32 @@ namespace BRATALOR.Tests
         public void ResourceTreeDao_BuildsTreeSets()
         {
             ResourceTreeDao dao = new ResourceTreeDao(StartedApplication.Sessions);
-            SYS_ResourceTree root = Node("W6-ROOT", "CONTAINER", 0);
+            SYS_ResourceTree root = Node("TREE-ROOT", "CONTAINER", 0);
             root.ParentID = -6;
             dao.SaveResourceTreeNode(root);
-            SYS_ResourceTree second = Node("W6-B", "PAGE", 2);
-            SYS_ResourceTree first = Node("W6-A", "CHANNEL", 1);
+            SYS_ResourceTree second = Node("TREE-B", "PAGE", 2);
+            SYS_ResourceTree first = Node("TREE-A", "CHANNEL", 1);
             dao.AppendChildResourceTreeNode(second, root.ResourceTreeID);
             dao.AppendChildResourceTreeNode(first, root.ResourceTreeID);
-            dao.AppendChildResourceTreeNode(Node("W6-A1", "PAGE", 1), first.ResourceTreeID);
+            dao.AppendChildResourceTreeNode(Node("TREE-A1", "PAGE", 1), first.ResourceTreeID);
             Assert.Equal(root.ResourceTreeID, second.ParentID);
 
             Assert.Equal(2, dao.GetResourceTreeNodes("where ParentID = " + root.ResourceTreeID).Count);
 
-            TreeSet set = dao.GetResourceTreeSet("where Code = 'W6-ROOT'");
-            Assert.Equal("W6-ROOT", set.Root.ItemCode);
-            Assert.Equal(new[] { "W6-A", "W6-B" }, set.Root.ChildItems.Select(i => i.ItemCode));
-            TreeSetItem leaf = set.GetItemByCode("W6-A1");
+            TreeSet set = dao.GetResourceTreeSet("where Code = 'TREE-ROOT'");
+            Assert.Equal("TREE-ROOT", set.Root.ItemCode);
+            Assert.Equal(new[] { "TREE-A", "TREE-B" }, set.Root.ChildItems.Select(i => i.ItemCode));
+            TreeSetItem leaf = set.GetItemByCode("TREE-A1");
             Assert.Equal("PAGE", leaf.ItemType);
             Assert.Equal("NORMAL", leaf.ItemStatus);
-            Assert.Equal("W6-A1.aspx?id={0}", leaf.ExtData["EXT_PATH"]);
+            Assert.Equal("TREE-A1.aspx?id={0}", leaf.ExtData["EXT_PATH"]);
             Assert.Equal("PAGE", leaf.ExtData["TYPE"]);
 
             TreeSet ex = dao.GetResourceTreeSetEx("where ParentID = -6", "Site");
             Assert.Equal("Site", ex.Root.ItemName);
             Assert.Equal("CONTAINER", ex.Root.ItemType);
-            Assert.Equal("W6-ROOT", ex.Root.ChildItems.Single().ItemCode);
-            Assert.True(ex.IsChildByCode("W6-ROOT", "W6-A1"));
+            Assert.Equal("TREE-ROOT", ex.Root.ChildItems.Single().ItemCode);
+            Assert.True(ex.IsChildByCode("TREE-ROOT", "TREE-A1"));
         }
 
         [Fact]
@@ -121,7 +121,7 @@ namespace BRATALOR.Tests
         {
             SystemSettingDao dao = new SystemSettingDao(StartedApplication.Sessions);
             SYS_SystemSetting setting = new SYS_SystemSetting();
-            setting.SystemSettingCode = "W7-MAIL";
+            setting.SystemSettingCode = "MAIL-MAIL";
             setting.SystemSettingValue = "smtp";
             setting.LargeSystemSettingValue = new string('x', 5000);
             setting.CreatedDate = setting.UpdatedDate = new DateTime(2026, 12, 1, 8, 30, 15);
@@ -130,12 +130,12 @@ namespace BRATALOR.Tests
             setting.SystemSettingValue = "imap";
             dao.UpdateSystemSetting(setting);
 
-            SYS_SystemSetting read = dao.GetSystemSettingByCode("W7-MAIL");
+            SYS_SystemSetting read = dao.GetSystemSettingByCode("MAIL-MAIL");
             Assert.Equal("imap", read.SystemSettingValue);
             Assert.Equal(5000, read.LargeSystemSettingValue.Length);
             Assert.Equal(new DateTime(2026, 12, 1, 8, 30, 15), read.CreatedDate);
-            Assert.Null(dao.GetSystemSettingByCode("W7-NONE"));
-            Assert.Single(dao.GetSystemSettings("where SystemSettingCode = 'W7-MAIL'"));
+            Assert.Null(dao.GetSystemSettingByCode("MAIL-NONE"));
+            Assert.Single(dao.GetSystemSettings("where SystemSettingCode = 'MAIL-MAIL'"));
         }
 
         [Fact]
@@ -144,7 +144,7 @@ namespace BRATALOR.Tests
             UserModulePrivilegeDao dao = new UserModulePrivilegeDao(StartedApplication.Sessions);
             SYS_ModulePrivilege privilege = new SYS_ModulePrivilege();
             privilege.UserId = 808;
-            privilege.ModuleCode = "W8";
+            privilege.ModuleCode = "PRIV";
             privilege.PrivilegeData = "READ";
             dao.InsertUserModulePrivilege(privilege);
 

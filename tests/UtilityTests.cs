@@ -12,7 +12,7 @@ using Xunit;
 
 namespace BRATALOR.Tests
 {
-    // BRATALOR.Utility jobs U1 to U9, U16
+    // BRATALOR.Utility helpers
     public class UtilityTests
     {
         [Fact]

@@ -29,7 +29,7 @@ namespace BRATALOR.Tests
         }
     }
 
-    // ASP.NET WebForms helpers U10 to U15, and the channel filter W10
+    // ASP.NET WebForms helpers, and the channel filter
     public class WebTests
     {
         [Fact]
