@@ -75,11 +75,11 @@ namespace BRATALOR.SystemWebComponent
                 throw new XFException("S01001", "Check SerialNo Error!");
 
             //System Config Data Loading...
-            AppModuleDao mod1 = new AppModuleDao(connectionString);
-            moduleList = mod1.GetAllModuleList();
+            AppModuleDao moduleDao = new AppModuleDao(connectionString);
+            moduleList = moduleDao.GetAllModuleList();
 
-            ResourceNodeTypeDao mod2 = new ResourceNodeTypeDao(connectionString);
-            resourceNodeTypeList = mod2.GetResourceNodeTypeList();
+            ResourceNodeTypeDao nodeTypeDao = new ResourceNodeTypeDao(connectionString);
+            resourceNodeTypeList = nodeTypeDao.GetResourceNodeTypeList();
 
             //System Config Data Loading OK
             HibCfg = new Configuration();
