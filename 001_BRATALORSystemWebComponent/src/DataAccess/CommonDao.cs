@@ -39,9 +39,7 @@ namespace BRATALOR.SystemWebComponent.DataAccess
 			GetSession();
 			try
 			{
-				IList list;
-				list = session.CreateQuery("from " + tableName + " " + where).List();
-				return list;
+				return session.CreateQuery("from " + tableName + " " + where).List();
 			}
 			finally
 			{

@@ -58,9 +58,7 @@ namespace BRATALOR.SystemWebComponent.DataAccess
 			GetSession();
 			try
 			{
-				IList list;
-                list = session.CreateQuery("from " + tableName + " " + mWhere).List();
-				return list;
+                return session.CreateQuery("from " + tableName + " " + mWhere).List();
 			}
 			finally
 			{
@@ -73,10 +71,9 @@ namespace BRATALOR.SystemWebComponent.DataAccess
             GetSession();
             try
             {
-                IList list;
                 IQuery q = session.CreateQuery("from SYS_SystemSetting where SystemSettingCode = :code");
                 q.SetString("code", mCode ?? string.Empty);
-                list = q.List();
+                IList list = q.List();
                 if (list.Count == 0)
                     return null;
                 return (SYS_SystemSetting)list[0];

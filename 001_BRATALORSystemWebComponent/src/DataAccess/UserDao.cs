@@ -59,9 +59,7 @@ namespace BRATALOR.SystemWebComponent.DataAccess
 			GetSession();
 			try
 			{
-				IList list;
-				list = session.CreateQuery("from SYS_User " + where).List();
-				return list;
+				return session.CreateQuery("from SYS_User " + where).List();
 			}
 			finally
 			{
@@ -89,12 +87,9 @@ namespace BRATALOR.SystemWebComponent.DataAccess
 			GetSession();
 			try
 			{
-				IQuery q;
-				q = session.CreateQuery("from SYS_User where LoginName like :loginname");
+				IQuery q = session.CreateQuery("from SYS_User where LoginName like :loginname");
 				q.SetParameter("loginname", "%" + mUserName + "%");
-				IList list;
-				list = q.List();
-				return list;
+				return q.List();
 			}
 			finally
 			{

@@ -28,8 +28,7 @@ namespace BRATALOR.SystemWebComponent.DataAccess
             GetSession();
             try
             {
-                IList li = session.CreateQuery(string.Format("from {0} {1}",tableName, mWhere)).List();
-                return li;
+                return session.CreateQuery(string.Format("from {0} {1}",tableName, mWhere)).List();
             }
             finally
             {
@@ -44,8 +43,7 @@ namespace BRATALOR.SystemWebComponent.DataAccess
         public SYS_ModulePrivilege GetUserModelPrivilegeById(int id)
         {
             IList li = GetUserModulePrivilegeList(" where PrivilegeId=" + id);
-            SYS_ModulePrivilege model = li.Count > 0 ? li[0] as SYS_ModulePrivilege : null;
-            return model;
+            return li.Count > 0 ? li[0] as SYS_ModulePrivilege : null;
         }
 
         public void InsertUserModulePrivilege( SYS_ModulePrivilege model)
