@@ -20,7 +20,7 @@ namespace BRATALOR.SystemWebComponent.DataAccess
 			codeColumnName = mCodeColumnName;
         }
 
-		public void InserData(T model)
+		public void InsertData(T model)
 		{
 			GetSession();
 			try
