@@ -188,7 +188,7 @@ namespace BRATALOR.Utility
 				{
                     XmlNode mAttNode = nodeList[i - 1];
 					string mKeyName = mAttNode.Attributes["name"].Value;
-					string mKeyValue = ((XmlElement)mAttNode).InnerText;
+					string mKeyValue = mAttNode.InnerText;
 					mSortedList.Add(mKeyName,mKeyValue);
 				}
 			}

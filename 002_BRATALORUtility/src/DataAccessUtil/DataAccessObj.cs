@@ -141,7 +141,6 @@ namespace BRATALOR.Utility.DataAccessUtil
         /// <param name="row"></param>
         public Int32 InsertData(SortedList row, SqlTransaction trans)
         {
-            Int32 tempPK = -1;
             string ExeSQL = "insert into " + this.tableName;
             string fieldSQL = " (";
             string valueSQL = " (";
@@ -189,9 +188,7 @@ namespace BRATALOR.Utility.DataAccessUtil
 
             try
             {
-                tempPK = int.Parse(myExeCommand.ExecuteScalar().ToString());
-
-                return tempPK;
+                return int.Parse(myExeCommand.ExecuteScalar().ToString());
             }
             catch (System.Exception mye)
             {
