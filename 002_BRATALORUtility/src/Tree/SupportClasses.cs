@@ -140,8 +140,7 @@ namespace BRATALOR.Utility.Tree
                 for (int i = 1; i <= parentItem.ChildItems.Count; i++)
                 {
                     TreeSetItem childItem = parentItem.ChildItems[i - 1];
-                    TreeSetItem returnItem;
-                    returnItem = GetItemByCode(childItem, itemCode);
+                    TreeSetItem returnItem = GetItemByCode(childItem, itemCode);
                     if (returnItem != null)
                         return returnItem;
                 }
